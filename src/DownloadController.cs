@@ -13,6 +13,7 @@ public class DownloadController : MonoBehaviour
     private List<String> DefaultLanguages;
     public string Json;
     public string strJson;
+    public string url = "http://admin.vendor.example/api/langs?id=4";
     public DownloadState state;
     public AudioClip[] arrayOfPuzzleClips;
 
@@ -93,7 +94,6 @@ public class DownloadController : MonoBehaviour
     }
 
     public void getButtonsArrayForAppWithId(int id) {
-        string url = "http://admin.vendor.example/api/langs?id=4";
         UnityEngine.Debug.Log("getButtonsArrayForAppWithId = " + url);
         StartCoroutine(getLanguagesWithAdress(url));
 

@@ -15,7 +15,7 @@ using Vuforia;
 
 public class ScannerManager : MonoBehaviour
 {
-    const string url = "https://admin.activation.example/api/activate";
+    public string url = "https://admin.activation.example/api/activate";
 
     bool InternetAvalible;
     public GUIManager guiManager;

@@ -1,0 +1,6 @@
+public enum DownloadState
+{
+    LoadingSuccess,
+    LoadingHostError,
+    LoadingFilePathError
+}

@@ -1,0 +1,7 @@
+public enum LanguageCheckerState
+{
+    LanguageMissedState,
+    LanguageInstalledState,
+    LanguageCompleteState,
+    LanguageCompleteErrorState
+}

@@ -1,0 +1,23 @@
+// Stand-in for NGUI: UISprite, and UICenterOnChild, whose CenterOn is the host's swipe.
+using UnityEngine;
+
+public class UISprite : MonoBehaviour
+{
+    public string spriteName;
+}
+
+public class UICenterOnChild : MonoBehaviour
+{
+    public delegate void OnCenterCallback(GameObject centeredObject);
+
+    public OnCenterCallback onCenter;
+
+    public GameObject centeredObject { get; private set; }
+
+    public void CenterOn(Transform target)
+    {
+        transform.localPosition = Vector3.zero - target.localPosition;
+        centeredObject = target.gameObject;
+        if (onCenter != null) onCenter(centeredObject);
+    }
+}

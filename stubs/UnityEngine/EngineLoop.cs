@@ -1,0 +1,106 @@
+// Stand-in for the Unity engine: the player loop, driven by the host (the start, the tests). One call
+// of Frame plays one frame of 0.02 s, in real time as well, so that web requests can finish.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+
+namespace UnityEngine
+{
+    public static class EngineLoop
+    {
+        static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> routines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
+        static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
+
+        // A fresh scene: every object destroyed, and the stand-ins' own state begun again.
+        public static void Reset()
+        {
+            foreach (GameObject g in GameObject.all.ToList()) Object.DestroyImmediate(g);
+            routines.Clear();
+            doomed.Clear();
+            Time.time = 0f;
+            PlayerPrefs.DeleteAll();
+            SceneManagement.SceneManager.LoadScene(null);
+            I2.Loc.LocalizationManager.Reset();
+            Vuforia.CameraDevice.Instance = new Vuforia.CameraDevice();
+            EasyCodeScanner.Reset();
+        }
+
+        public static void Frame()
+        {
+            Thread.Sleep(20);
+            Time.time += Time.deltaTime;
+            foreach (MonoBehaviour b in Live().Where(b => !b.started))
+            {
+                b.started = true;
+                Call(b, "Start");
+            }
+            foreach (MonoBehaviour b in Live()) Call(b, "FixedUpdate");
+            foreach (MonoBehaviour b in Live()) Call(b, "Update");
+            foreach (var r in routines.ToList())
+            {
+                if (!r.Key) routines.Remove(r);
+                else if (Ready(r.Value.Current)) Step(r);
+            }
+            foreach (var d in doomed.Where(d => d.Value <= Time.time).ToList())
+            {
+                doomed.Remove(d);
+                Object.DestroyImmediate(d.Key);
+            }
+        }
+
+        static List<MonoBehaviour> Live()
+        {
+            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(b => b.enabled).ToList();
+        }
+
+        static void Call(MonoBehaviour b, string method)
+        {
+            try { if (b) b.Send(method); }
+            catch (Exception e) { Debug.LogError(e); }
+        }
+
+        static bool Ready(object wait)
+        {
+            if (wait is WaitForSeconds w) return Time.time >= w.until;
+            return !(wait is WWW www) || www.isDone;
+        }
+
+        static void Step(KeyValuePair<MonoBehaviour, IEnumerator> r)
+        {
+            try { if (!r.Value.MoveNext()) routines.Remove(r); }
+            catch (Exception e)
+            {
+                routines.Remove(r);
+                Debug.LogError(e);
+            }
+        }
+
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
+        {
+            var r = new KeyValuePair<MonoBehaviour, IEnumerator>(owner, routine);
+            routines.Add(r);
+            Step(r);
+            return new Coroutine();
+        }
+
+        internal static void DestroyAt(Object obj, float time) { doomed.Add(new KeyValuePair<Object, float>(obj, time)); }
+    }
+
+    public sealed class Coroutine { }
+
+    public sealed class WaitForSeconds
+    {
+        internal readonly float until;
+
+        public WaitForSeconds(float seconds) { until = Time.time + seconds; }
+    }
+
+    public static class Time
+    {
+        public static float deltaTime { get { return 0.02f; } }
+
+        public static float time { get; internal set; }
+    }
+}
