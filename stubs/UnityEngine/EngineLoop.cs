@@ -10,7 +10,15 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> routines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
+        sealed class Routine
+        {
+            public MonoBehaviour owner;
+            public IEnumerator body;
+            public int frame;
+        }
+
+        static readonly List<Routine> routines = new List<Routine>();
+        static int frameCount;
         static readonly List<KeyValuePair<Object, float>> doomed = new List<KeyValuePair<Object, float>>();
 
         // A fresh scene: every object destroyed, and the stand-ins' own state begun again.
@@ -30,6 +38,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Thread.Sleep(20);
+            frameCount++;
             Time.time += Time.deltaTime;
             foreach (MonoBehaviour b in Live().Where(b => !b.started))
             {
@@ -38,10 +47,10 @@ namespace UnityEngine
             }
             foreach (MonoBehaviour b in Live()) Call(b, "FixedUpdate");
             foreach (MonoBehaviour b in Live()) Call(b, "Update");
-            foreach (var r in routines.ToList())
+            foreach (Routine r in routines.ToList())
             {
-                if (!r.Key) routines.Remove(r);
-                else if (Ready(r.Value.Current)) Step(r);
+                if (!r.owner) routines.Remove(r);
+                else if (r.frame < frameCount && Ready(r.body.Current)) Step(r);
             }
             foreach (var d in doomed.Where(d => d.Value <= Time.time).ToList())
             {
@@ -67,9 +76,11 @@ namespace UnityEngine
             return !(wait is WWW www) || www.isDone;
         }
 
-        static void Step(KeyValuePair<MonoBehaviour, IEnumerator> r)
+        // A routine steps at most once a frame: what it yields is waited for from the next frame on.
+        static void Step(Routine r)
         {
-            try { if (!r.Value.MoveNext()) routines.Remove(r); }
+            r.frame = frameCount;
+            try { if (!r.body.MoveNext()) routines.Remove(r); }
             catch (Exception e)
             {
                 routines.Remove(r);
@@ -79,7 +90,7 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var r = new KeyValuePair<MonoBehaviour, IEnumerator>(owner, routine);
+            var r = new Routine { owner = owner, body = routine };
             routines.Add(r);
             Step(r);
             return new Coroutine();
