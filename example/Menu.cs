@@ -126,7 +126,7 @@ public static class Menu
     public static void Run(string line)
     {
         string[] words = line.Trim().Split(' ');
-        string rest = string.Join(" ", words.Skip(words[0] == "send" ? 3 : 2));
+        string rest = string.Join(" ", words.Skip(words[0] == "send" ? 3 : words[0] == "camera" ? 1 : 2));
         switch (words[0])
         {
             case "tap":
@@ -143,7 +143,7 @@ public static class Menu
                 item.parent.GetComponent<UICenterOnChild>().CenterOn(item);
                 break;
             case "camera":
-                Vuforia.CameraDevice.Instance.Hold(words.Length > 1 ? line.Trim().Substring(7) : null);
+                Vuforia.CameraDevice.Instance.Hold(words.Length > 1 ? rest : null);
                 break;
             case "send":
                 GameObject.Find(words[1]).SendMessage(words[2], words.Length > 3 ? rest : null);

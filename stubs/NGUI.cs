@@ -12,12 +12,9 @@ public class UICenterOnChild : MonoBehaviour
 
     public OnCenterCallback onCenter;
 
-    public GameObject centeredObject { get; private set; }
-
     public void CenterOn(Transform target)
     {
         transform.localPosition = Vector3.zero - target.localPosition;
-        centeredObject = target.gameObject;
-        if (onCenter != null) onCenter(centeredObject);
+        if (onCenter != null) onCenter(target.gameObject);
     }
 }

@@ -29,7 +29,7 @@ namespace UnityEngine
             doomed.Clear();
             Time.time = 0f;
             PlayerPrefs.DeleteAll();
-            SceneManagement.SceneManager.LoadScene(null);
+            SceneManagement.SceneManager.active = null;
             I2.Loc.LocalizationManager.Reset();
             Vuforia.CameraDevice.Instance = new Vuforia.CameraDevice();
             EasyCodeScanner.Reset();

@@ -171,6 +171,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal bool started;
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineLoop.StartCoroutine(this, routine); }
 
@@ -178,8 +179,10 @@ namespace UnityEngine
 
         internal void Send(string method, params object[] args)
         {
-            MethodInfo m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
+            var key = (GetType(), method, args.Length);
+            if (!methods.TryGetValue(key, out MethodInfo m))
+                methods[key] = m = GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == args.Length);
             try { m?.Invoke(this, args); }
             catch (TargetInvocationException e) { throw e.InnerException; }
         }

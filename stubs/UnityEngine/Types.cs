@@ -85,14 +85,23 @@ namespace UnityEngine
 
     public static class Resources
     {
-        // A PNG under Resources/ beside the built program; null when there is none.
+        static readonly Dictionary<string, Texture2D> loaded = new Dictionary<string, Texture2D>();
+
+        // A PNG under Resources/ beside the built program, read once as Unity loads an asset once; null when there is none.
         public static T Load<T>(string path) where T : Object
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
-            if (typeof(T) != typeof(Texture2D) || !File.Exists(file)) return null;
-            byte[] png = File.ReadAllBytes(file);
-            var texture = new Texture2D(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
-            texture.name = Path.GetFileName(path);
+            if (typeof(T) != typeof(Texture2D)) return null;
+            if (!loaded.TryGetValue(path, out Texture2D texture))
+            {
+                string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
+                if (File.Exists(file))
+                {
+                    byte[] png = File.ReadAllBytes(file);
+                    texture = new Texture2D(BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(png.AsSpan(20)));
+                    texture.name = Path.GetFileName(path);
+                }
+                loaded[path] = texture;
+            }
             return (T)(Object)texture;
         }
     }
@@ -147,12 +156,12 @@ namespace UnityEngine.SceneManagement
     // Records and logs the scene it loads: no other scene is part of these files.
     public static class SceneManager
     {
-        static string active;
+        internal static string active;
 
         public static void LoadScene(string sceneName)
         {
             active = sceneName;
-            if (sceneName != null) Debug.Log("LoadScene: " + sceneName);
+            Debug.Log("LoadScene: " + sceneName);
         }
 
         public static Scene GetActiveScene() { return new Scene { name = active }; }
