@@ -33,7 +33,7 @@ public static class Menu
         var managers = new GameObject("Managers");
         var download = managers.AddComponent<DownloadController>();
         download.strJson = "{\"langs\":[{\"id\":\"ru\",\"name\":\"Russian\"},{\"id\":\"en\",\"name\":\"English\"}]}";
-        download.url = Server.Url + "api/langs?id=4";
+        download.url = Server.Url + "api/langs?id=";
         managers.AddComponent<AudioClipsManager>().AudioClipsArray = new[] { "egg", "rabbit", "chick", "basket", "bell", "candle", "willow" };
         managers.AddComponent<AudioManager>();
         var gui = managers.AddComponent<GUIManager>();

@@ -13,7 +13,7 @@ public class DownloadController : MonoBehaviour
     private List<String> DefaultLanguages;
     public string Json;
     public string strJson;
-    public string url = "http://admin.vendor.example/api/langs?id=4";
+    public string url = "http://admin.vendor.example/api/langs?id=";
     public DownloadState state;
     public AudioClip[] arrayOfPuzzleClips;
 
@@ -94,8 +94,8 @@ public class DownloadController : MonoBehaviour
     }
 
     public void getButtonsArrayForAppWithId(int id) {
-        UnityEngine.Debug.Log("getButtonsArrayForAppWithId = " + url);
-        StartCoroutine(getLanguagesWithAdress(url));
+        UnityEngine.Debug.Log("getButtonsArrayForAppWithId = " + url + id);
+        StartCoroutine(getLanguagesWithAdress(url + id));
 
     }
 
@@ -157,6 +157,9 @@ public class DownloadController : MonoBehaviour
 
     IEnumerator ExtractObbDatasets(string adressurl)
     {
+        // A list check or another row's download may change the shared folder and row meanwhile.
+        string languageID = langAddedPath;
+        int instanceID = InstanceID;
         if (!Directory.Exists(Path.GetDirectoryName(outputFilePath)))
             Directory.CreateDirectory(Path.GetDirectoryName(outputFilePath));
 
@@ -166,6 +169,8 @@ public class DownloadController : MonoBehaviour
             downloadDelegate(download.progress);
             yield return null;
         }
+        langAddedPath = languageID;
+        InstanceID = instanceID;
 
         if (!string.IsNullOrEmpty(download.error))
         {

@@ -9,7 +9,7 @@ public class RotateSunY : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        speedZ = Random.Range(1, 2);
+        speedZ = Random.Range(1f, 2f);
     }
 	
 	// Update is called once per frame

@@ -59,14 +59,16 @@ public class TextButton : MonoBehaviour
 	public void CheckButtonState ()
 	{
 		// "ru" and "en" are always treated as complete and never deletable, whatever state was set
-		// before. Each refresh of these rows overwrites the saved "Language" preference.
+		// before. Until a language is saved, these rows save theirs.
 		switch (Id) {
 		case "ru":
-			PlayerPrefs.SetString ("Language", "ru");
+			if (PlayerPrefs.GetString ("Language") == string.Empty)
+				PlayerPrefs.SetString ("Language", "ru");
 			LanguageState = LanguageCheckerState.LanguageCompleteState;
 			break;
 		case "en":
-			PlayerPrefs.SetString ("Language", "en");
+			if (PlayerPrefs.GetString ("Language") == string.Empty)
+				PlayerPrefs.SetString ("Language", "en");
 			LanguageState = LanguageCheckerState.LanguageCompleteState;
 			break;
 		default:

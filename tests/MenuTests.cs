@@ -87,9 +87,14 @@ public class MenuTests
     public void DownloadUnzipsThePackAndShowsItReady()
     {
         OpenList();
-        Menu.Run("tap " + Rows + "de/DownloadBtn");
+        Pack("fr", 6);
+        Row("de").DownloadButtonClick();
+        // The list's check of an installed pack comes while de loads, as at a start with the list cached.
+        DownloadController._instance.CheckLanguageForErrors("fr");
+        Assert.True(Row("de").ProgressBar.gameObject.activeSelf);
         Assert.True(Play(() => Row("de").DeleteBtn.gameObject.activeSelf));
         Assert.All(AudioClipsManager._instance.AudioClipsArray, clip => Assert.True(File.Exists(Path.Combine(data, "de", clip + ".mp3"))));
+        Assert.Equal(6, Directory.GetFiles(Path.Combine(data, "fr")).Length);
         Assert.Equal("shown:ReadySprite shown+taps:DeleteSprite", Buttons(Row("de")));
         Assert.False(Row("de").ProgressBar.gameObject.activeSelf);
     }
@@ -98,11 +103,10 @@ public class MenuTests
     public void DownloadWithAClipMissingShowsTheErrorAndAServerFailureTheDownloadAgain()
     {
         OpenList();
-        Menu.Run("tap " + Rows + "fr/DownloadBtn");
-        Assert.True(Play(() => Row("fr").DeleteBtn.gameObject.activeSelf));
-        Assert.Equal("shown+taps:DownloadSprite shown:ErrorSprite", Buttons(Row("fr")));
+        Row("fr").DownloadButtonClick();
         Menu.Run("tap " + Rows + "es/DownloadBtn");
-        Assert.True(Play(() => Row("es").DownloadBtn.gameObject.activeSelf));
+        Assert.True(Play(() => Row("fr").DeleteBtn.gameObject.activeSelf && Row("es").DownloadBtn.gameObject.activeSelf));
+        Assert.Equal("shown+taps:DownloadSprite shown:ErrorSprite", Buttons(Row("fr")));
         Assert.Equal("shown+taps:DownloadSprite hidden", Buttons(Row("es")));
     }
 
@@ -157,7 +161,9 @@ public class MenuTests
     public void ActiveLanguageIsTheRowsOnlyWhenComplete()
     {
         Pack("de", 7);
+        PlayerPrefs.SetString("Language", "fr");
         OpenList();
+        Assert.Equal("fr", PlayerPrefs.GetString("Language"));
         Menu.Run("tap " + Rows + "de");
         Assert.Equal("de", PlayerPrefs.GetString("Language"));
         Menu.Run("tap Menu/LangButton");
