@@ -259,7 +259,6 @@ public class DownloadController : MonoBehaviour
         if (!Directory.Exists(Path.GetDirectoryName(directoryPath))) {
             if (DefaultLanguages.Contains(languageID))
             {
-                string languagePath = Application.persistentDataPath + "/Languages/" + languageID+".zip";
                 langAddedPath = languageID;
                 Directory.CreateDirectory(Application.persistentDataPath + "/" + languageID);
 
@@ -277,13 +276,13 @@ public class DownloadController : MonoBehaviour
             langAddedPath = languageID;
             DirectoryInfo directory = new DirectoryInfo(directoryPath);
             string[] directoryArray = Directory.GetFiles(directoryPath, "*.mp3");
-            foreach (var language in AudioClipsManager._instance.AudioClipsArray)
+            foreach (var clipName in AudioClipsManager._instance.AudioClipsArray)
             {
-                string clipPath = directoryPath + language + ".mp3";
+                string clipPath = directoryPath + clipName + ".mp3";
                 bool wasClipFinded = false;
                 foreach (var directoryClip in directoryArray)
                 {
-                    if (clipPath == (directoryClip).ToString())
+                    if (clipPath == directoryClip)
                     {
                         wasClipFinded = true;
                     }
@@ -300,7 +299,6 @@ public class DownloadController : MonoBehaviour
                     }
                 }
             }
-            string lang = PlayerPrefs.GetString("Language");
             if (PlayerPrefs.GetString("Language") == languageID)
             {
                 return LanguageCheckerState.LanguageInstalledState;
