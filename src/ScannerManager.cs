@@ -84,7 +84,7 @@ public class ScannerManager : MonoBehaviour
         Debug.Log(" ParseJson " + data);
         var jsonObj = JSONObject.Parse(data);
       var status =  jsonObj.GetString("status");
-        print(status.ToString());
+        print(status);
         switch (status)
         {
             case "1":
@@ -153,7 +153,7 @@ public class ScannerManager : MonoBehaviour
         Debug.Log(" ParseJsonManual " + data);
         var jsonObj = JSONObject.Parse(data);
         var status = jsonObj.GetString("status");
-        print(status.ToString());
+        print(status);
         switch (status)
         {
             case "1":
@@ -203,8 +203,7 @@ public class ScannerManager : MonoBehaviour
         {
             string hash = GetMd5Hash(md5Hash, value);
             string hash2 = GetMd5Hash(md5Hash, hash);
-            string hash3 = GetMd5Hash(md5Hash, hash2);
-            return hash3;
+            return GetMd5Hash(md5Hash, hash2);
         }
     }
     static string GetMd5Hash(MD5 md5Hash, string input)
@@ -251,7 +250,7 @@ public class ScannerManager : MonoBehaviour
     }
     public void CheckInternet()
     {
-        InternetAvalible = (InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified) ? true : false;
+        InternetAvalible = InternetReachabilityVerifier.Instance.status == InternetReachabilityVerifier.Status.NetVerified;
         if (!InternetAvalible)
         {
             InternetLabel.SetActive(true);
